@@ -61,7 +61,7 @@ public class InspectionAssignmentSetupApplet : Welririx.UI.Web.VisualApplet
     /// This is a session key scoped to this applet instance, so two open instances do not share
     /// popup source values.
     /// </summary>
-    protected String SessionPopupSource
+    protected override String SessionPopupSource
     {
         get {return ((Context)VContext).InstanceId + "_SOURCE";}
     }
