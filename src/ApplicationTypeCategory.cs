@@ -15,4 +15,11 @@ public interface IApplicationTypeCategory
     String CategoryName { get; }
 }
 
+public class ApplicationTypeCategory : IApplicationTypeCategory
+{
+    public int ApplicationTypeCategoryKey { get; set; }
+
+    public String CategoryName { get; set; }
+}
+
 }

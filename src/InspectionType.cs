@@ -17,4 +17,13 @@ public interface IInspectionType
     String Description { get; }
 }
 
+public class InspectionType : IInspectionType
+{
+    public int InspectionTypeKey { get; set; }
+
+    public String Code { get; set; }
+
+    public String Description { get; set; }
+}
+
 }

@@ -107,7 +107,16 @@ public static class ServerApplication
         using (SqliteDataReader reader = NewCommand(connection, sSql, values).ExecuteReader())
         {
             DataTable table = new DataTable();
-            table.Load(reader);
+            for (int i = 0; i < reader.FieldCount; i++)
+            {
+                table.Columns.Add(reader.GetName(i), typeof(Object));
+            }
+            while (reader.Read())
+            {
+                Object[] row = new Object[reader.FieldCount];
+                reader.GetValues(row);
+                table.Rows.Add(row);
+            }
             return table;
         }
     }

@@ -1,6 +1,11 @@
 // Stand-in for the Resources module (Welririx.Resources), another module of the product: the
 // employee and the inspector popup, as far as this project calls them.
 using System;
+using System.Collections.Generic;
+using System.Data;
+
+using Welririx.Core;
+using Welririx.UI.Web;
 
 
 namespace Welririx.Resources
@@ -12,7 +17,37 @@ public interface IEmployee
 
     Boolean IsInspector { get; }
 
-    Welririx.Core.Result LoadByID();
+    Result LoadByID();
+}
+
+
+public class Employee : IEmployee
+{
+    internal const String m_SELECT = "SELECT EmployeeID, Name, IsInspector FROM Employee";
+
+    public String EmployeeID { get; set; }
+
+    public String Name { get; set; }
+
+    public Boolean IsInspector { get; set; }
+
+    public Result LoadByID()
+    {
+        DataTable table = ServerApplication.Query(m_SELECT + " WHERE EmployeeID = @p0", EmployeeID);
+        if (table.Rows.Count == 0)
+        {
+            return Result.NoDataFound;
+        }
+        Fill(table.Rows[0]);
+        return Result.Success;
+    }
+
+    internal void Fill(DataRow row)
+    {
+        EmployeeID = row["EmployeeID"].ToString();
+        Name = row["Name"].ToString();
+        IsInspector = Converter.CastToInt(row["IsInspector"]) != 0;
+    }
 }
 
 }

@@ -34,6 +34,48 @@ public class ProgramTests
             + "view uccTypes InspectionAssignmentBlank.ascx\n", sOutput);
         Assert.EndsWith("closed InspectionAssignmentSetupTree.aspx\n", sOutput);
     }
+
+    [Fact]
+    public void ExpandingShowsCategoriesThenTypesThenInspectionTypesThenGroups()
+    {
+        String sOutput = Run(m_ALL, "expand treeNodeAppTypes", "expand TCAT_2", "expand TYPE_7", "expand REVW_12_7");
+
+        Assert.Contains("> expand treeNodeAppTypes\nreset treeNodeAppTypes\n"
+            + "node treeNodeAppTypes > TCAT_2 \"Building\" folder\n"
+            + "node treeNodeAppTypes > TCAT_3 \"Planning\" folder\nleaf TCAT_3\n"
+            + "node treeNodeAppTypes > TYPE_10 \"SGN - Sign Permit\" page\nleaf TYPE_10\n"
+            + "> expand TCAT_2\nreset TCAT_2\n"
+            + "node TCAT_2 > TCAT_4 \"Residential\" folder\n"
+            + "node TCAT_2 > TYPE_7 \"BLD - Commercial Building\" page\n"
+            + "> expand TYPE_7\nreset TYPE_7\n"
+            + "node TYPE_7 > REVW_12_7 \"FND - Foundation\" page [Get Assignments]\n"
+            + "node TYPE_7 > REVW_13_7 \"FRM - Framing\" page [Get Assignments]\n"
+            + "> expand REVW_12_7\nreset REVW_12_7\n"
+            + "node REVW_12_7 > AGRP_North_12_7 \"North\" page [Get Assignments]\nleaf AGRP_North_12_7\n"
+            + "node REVW_12_7 > AGRP_South_12_7 \"South\" page [Get Assignments]\nleaf AGRP_South_12_7\n", sOutput);
+    }
+
+    [Fact]
+    public void SelectingAGroupShowsItsAssignmentsAndAnyOtherNodeTheBlankView()
+    {
+        String sOutput = Run(m_ALL, "select AGRP_North_12_7", "select TYPE_7");
+
+        Assert.Contains("> select AGRP_North_12_7\nview uccTypes InspectionAssignmentSetupGrid.ascx\n"
+            + "grid gdAssignmentList: Assignment Key | Inspector | Assignment Area\n  1 | E100 | N1\n  2 | E200 | N2\n"
+            + "> select TYPE_7\nview uccTypes InspectionAssignmentBlank.ascx\n", sOutput);
+    }
+
+    [Fact]
+    public void WithoutTheAccessPointsThereIsNoMenuAndOnlyCurrentAndUndatedGroupsShow()
+    {
+        String sOutput = Run("UPDATE_PROJECT_ASSIGNMENT", "expand TYPE_7", "expand REVW_13_7", "menu REVW_13_7 Get Assignments");
+
+        Assert.Contains("node TYPE_7 > REVW_13_7 \"FRM - Framing\" page\n", sOutput);
+        Assert.Contains("> expand REVW_13_7\nreset REVW_13_7\n"
+            + "node REVW_13_7 > AGRP_North_13_7 \"North\" page\nleaf AGRP_North_13_7\n"
+            + "node REVW_13_7 > AGRP_South_13_7 \"South\" page\nleaf AGRP_South_13_7\n"
+            + "> menu REVW_13_7 Get Assignments\nno menu\n", sOutput);
+    }
 }
 
 }
