@@ -50,4 +50,39 @@ public class Employee : IEmployee
     }
 }
 
+
+/// <summary>
+/// Lists the employees who are inspectors; OK closes returning the chosen EmployeeID, Cancel nothing.
+/// </summary>
+public class InspectorPopupApplet : VisualApplet
+{
+    protected override String PageUrl
+    {
+        get { return PagePath + "/InspectorPopup.aspx"; }
+    }
+
+    protected override Result SetDefaultValues()
+    {
+        List<Employee> inspectors = new List<Employee>();
+        foreach (DataRow row in ServerApplication.Query(Employee.m_SELECT + " WHERE IsInspector <> 0 ORDER BY EmployeeID").Rows)
+        {
+            Employee employee = new Employee();
+            employee.Fill(row);
+            inspectors.Add(employee);
+        }
+        CompList.Add(inspectors, "Inspectors");
+        return Result.Success;
+    }
+
+    public Result OnOK()
+    {
+        return CloseView(GetControlValue("lstEmployee"));
+    }
+
+    public Result OnCancel()
+    {
+        return CloseView();
+    }
+}
+
 }

@@ -15,6 +15,8 @@ public class ProgramTests
 {
     private const String m_ALL = "UPDATE_PROJECT_ASSIGNMENT DELETE_PROJECT_ASSIGNMENT";
 
+    private const String m_GRID = "grid gdAssignmentList: Assignment Key | Inspector | Assignment Area\n";
+
     private static String Run(String sAccess, params String[] actions)
     {
         String sDatabase = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");
@@ -75,6 +77,55 @@ public class ProgramTests
             + "node REVW_13_7 > AGRP_North_13_7 \"North\" page\nleaf AGRP_North_13_7\n"
             + "node REVW_13_7 > AGRP_South_13_7 \"South\" page\nleaf AGRP_South_13_7\n"
             + "> menu REVW_13_7 Get Assignments\nno menu\n", sOutput);
+    }
+
+    [Fact]
+    public void AddingARowWithAFreeAreaSavesItAndShowsTheGridAgain()
+    {
+        String sOutput = Run(m_ALL, "select AGRP_North_12_7", "add gcInspector=E200 gcAssignmentArea=N3");
+
+        Assert.EndsWith("> add gcInspector=E200 gcAssignmentArea=N3\n" + m_GRID + "  1 | E100 | N1\n  2 | E200 | N2\n  4 | E200 | N3\n", sOutput);
+    }
+
+    [Fact]
+    public void UpdatingARowKeepingItsOwnAreaChangesItsInspector()
+    {
+        String sOutput = Run(m_ALL, "select AGRP_North_12_7", "update gcAssignmentKey=1 gcInspector=E200 gcAssignmentArea=N1");
+
+        Assert.EndsWith(m_GRID + "  1 | E200 | N1\n  2 | E200 | N2\n", sOutput);
+    }
+
+    [Fact]
+    public void DeletingAKeyRemovesItsRowAndAMissingKeyChangesNothing()
+    {
+        String sOutput = Run(m_ALL, "select AGRP_North_12_7", "delete 99", "delete 1");
+
+        Assert.EndsWith("> delete 99\n> delete 1\n" + m_GRID + "  2 | E200 | N2\n", sOutput);
+    }
+
+    [Fact]
+    public void TheInspectorChosenInThePopupFillsTheInspectorCell()
+    {
+        String sOutput = Run(m_ALL, "select AGRP_North_12_7", "popup gcInspector", "set lstEmployee E200", "click OK", "add gcAssignmentArea=N5");
+
+        Assert.Contains("> popup gcInspector\npage InspectorPopup.aspx \"Inspectors\"\nlist lstEmployee:\n  E100 Ann Lee\n  E200 Bob Ray\n", sOutput);
+        Assert.Contains("> click OK\nclosed InspectorPopup.aspx\nuccTypes:gdAssignmentList!gcInspector = E200\n", sOutput);
+        Assert.EndsWith("  4 | E200 | N5\n", sOutput);
+    }
+
+    [Fact]
+    public void TakenAreasUnknownInspectorsAndBlankKeysAreRefusedAndNothingIsSaved()
+    {
+        String sOutput = Run(m_ALL, "select AGRP_North_12_7", "add gcInspector=E100 gcAssignmentArea=N1",
+            "update gcAssignmentKey=1 gcInspector=E100 gcAssignmentArea=N2", "add gcInspector=E999 gcAssignmentArea=N4",
+            "add gcInspector=E300 gcAssignmentArea=N4", "update gcInspector=E100 gcAssignmentArea=N4", "select AGRP_North_12_7");
+
+        String sTaken = "validation uccTypes:gdAssignmentList!gcInspector: The assignment area has been assigned to another inspector.\n";
+        String sInvalid = "validation uccTypes:gdAssignmentList!gcInspector: Invalid Inspector ID\n";
+        Assert.Contains("N1\n" + sTaken + "> update gcAssignmentKey=1 gcInspector=E100 gcAssignmentArea=N2\n" + sTaken, sOutput);
+        Assert.Contains("E999 gcAssignmentArea=N4\n" + sInvalid + "> add gcInspector=E300 gcAssignmentArea=N4\n" + sInvalid, sOutput);
+        Assert.Contains("> update gcInspector=E100 gcAssignmentArea=N4\nerror: ", sOutput);
+        Assert.EndsWith(m_GRID + "  1 | E100 | N1\n  2 | E200 | N2\n", sOutput);
     }
 }
 
