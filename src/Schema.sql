@@ -26,7 +26,7 @@ CREATE TABLE ProjectInspectionAssignmentGroup (
 );
 
 CREATE TABLE ProjectInspectionAssignment (
-    AssignmentKey INTEGER PRIMARY KEY,
+    AssignmentKey INTEGER PRIMARY KEY AUTOINCREMENT,
     ProjectType INTEGER NOT NULL,
     InspectionType INTEGER NOT NULL,
     AssignmentGroup INTEGER NOT NULL,

@@ -127,6 +127,45 @@ public class ProgramTests
         Assert.Contains("> update gcInspector=E100 gcAssignmentArea=N4\nerror: ", sOutput);
         Assert.EndsWith(m_GRID + "  1 | E100 | N1\n  2 | E200 | N2\n", sOutput);
     }
+
+    [Fact]
+    public void GetAssignmentsOfAnInspectionTypeWithoutAnyCopiesTheChosenTypesRows()
+    {
+        String sOutput = Run(m_ALL, "expand TYPE_7", "menu REVW_13_7 Get Assignments", "click OK", "set lstInspectionType 12", "click OK",
+            "select AGRP_North_13_7");
+
+        Assert.Contains("> menu REVW_13_7 Get Assignments\npage GetAssignedInspectors.aspx \"Get Assigned Inspectors\"\n"
+            + "list lstInspectionType:\n  12 Foundation\n  13 Framing\n> click OK\nmessage: ", sOutput);
+        Assert.Contains("> click OK\nclosed GetAssignedInspectors.aspx\nview uccTypes InspectionAssignmentBlank.ascx\n", sOutput);
+        Assert.EndsWith(m_GRID + "  4 | E100 | N1\n  5 | E200 | N2\n", sOutput);
+    }
+
+    [Fact]
+    public void GetAssignmentsOfAGroupCopiesOnlyThatGroupsRowsAndShowsItsGrid()
+    {
+        String sOutput = Run(m_ALL, "expand TYPE_7", "expand REVW_13_7", "menu AGRP_South_13_7 Get Assignments", "set lstInspectionType 12",
+            "click OK", "select AGRP_North_13_7");
+
+        Assert.Contains("> click OK\nclosed GetAssignedInspectors.aspx\nview uccTypes InspectionAssignmentSetupGrid.ascx\n"
+            + m_GRID + "  4 | E100 | S1\n", sOutput);
+        Assert.EndsWith("> select AGRP_North_13_7\nview uccTypes InspectionAssignmentSetupGrid.ascx\n" + m_GRID, sOutput);
+    }
+
+    [Fact]
+    public void WhereAssignmentsExistCancelCopiesNothingAddKeepsThemAndReplaceDropsThem()
+    {
+        String sOutput = Run(m_ALL, "expand TYPE_7", "menu REVW_13_7 Get Assignments", "set lstInspectionType 12", "click OK",
+            "select AGRP_North_13_7", "delete 4", "add gcInspector=E100 gcAssignmentArea=N7",
+            "menu REVW_13_7 Get Assignments", "click Cancel",
+            "menu REVW_13_7 Get Assignments", "click Add", "set lstInspectionType 12", "click OK", "select AGRP_North_13_7",
+            "menu REVW_13_7 Get Assignments", "click Replace", "set lstInspectionType 12", "click OK", "select AGRP_North_13_7");
+
+        Assert.Contains("> click Cancel\nclosed HasInspectionAssignments.aspx\n> menu", sOutput);
+        Assert.Contains("> click Add\nclosed HasInspectionAssignments.aspx\npage GetAssignedInspectors.aspx", sOutput);
+        Assert.Contains(m_GRID + "  5 | E200 | N2\n  7 | E100 | N7\n  8 | E100 | N1\n> menu REVW_13_7 Get Assignments\n"
+            + "modal HasInspectionAssignments.aspx \"Assignments Exist\" 400x211\n", sOutput);
+        Assert.EndsWith(m_GRID + "  9 | E100 | N1\n  10 | E200 | N2\n", sOutput);
+    }
 }
 
 }
