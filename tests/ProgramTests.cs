@@ -27,14 +27,16 @@ public class ProgramTests
     }
 
     [Fact]
-    public void OpeningShowsTheTreePageAndTheBlankView()
+    public void OpeningShowsTheTreePageAndTheBlankViewAndAnUnknownLineTheUsage()
     {
-        String sOutput = Run(m_ALL, "click Close");
+        String sOutput = Run(m_ALL, "open everything", "click Close");
 
         Assert.StartsWith("page InspectionAssignmentSetupTree.aspx \"Inspection Assignment Setup\"\n"
             + "tree trApplicationTypeTree: treeNodeAppTypes \"Application Types\"\n"
             + "view uccTypes InspectionAssignmentBlank.ascx\n", sOutput);
-        Assert.EndsWith("closed InspectionAssignmentSetupTree.aspx\n", sOutput);
+        Assert.EndsWith("> open everything\nusage: expand NODE | select NODE | menu NODE TEXT | click TEXT | set CONTROL VALUE"
+            + " | add COL=VALUE ... | update COL=VALUE ... | delete KEY | popup COL\n"
+            + "> click Close\nclosed InspectionAssignmentSetupTree.aspx\n", sOutput);
     }
 
     [Fact]
