@@ -1,8 +1,4 @@
 using System;
-using System.Collections;
-using System.Data;
-
-using Welririx.Core;
 
 
 namespace Welririx.CDR.Project
