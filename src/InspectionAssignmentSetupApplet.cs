@@ -63,7 +63,7 @@ public class InspectionAssignmentSetupApplet : Welririx.UI.Web.VisualApplet
     /// </summary>
     protected override String SessionPopupSource
     {
-        get {return ((Context)VContext).InstanceId + "_SOURCE";}
+        get {return VContext.InstanceId + "_SOURCE";}
     }
 
 	/// <summary>
