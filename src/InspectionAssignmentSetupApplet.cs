@@ -1131,8 +1131,7 @@ public class InspectionAssignmentSetupApplet : Welririx.UI.Web.VisualApplet
                         //add context menu item
                         if (CurrentUser.HasAccess(AccessPoint.UPDATE_PROJECT_ASSIGNMENT) && CurrentUser.HasAccess(AccessPoint.DELETE_PROJECT_ASSIGNMENT))
                         {
-                            MenuCommand cmdGetAssignments = null;
-                            cmdGetAssignments = new MenuCommand("Get Assignments", "OnInspTypeGetAssignments");
+                            MenuCommand cmdGetAssignments = new MenuCommand("Get Assignments", "OnInspTypeGetAssignments");
                             reviewTypeNode.ContextMenu.Add(cmdGetAssignments);
                         }
 
@@ -1209,7 +1208,6 @@ public class InspectionAssignmentSetupApplet : Welririx.UI.Web.VisualApplet
 
                                 if (CurrentUser.HasAccess(AccessPoint.UPDATE_PROJECT_ASSIGNMENT) && CurrentUser.HasAccess(AccessPoint.DELETE_PROJECT_ASSIGNMENT))
                                 {
-                                    cmdGetAssignments = null;
                                     cmdGetAssignments = new MenuCommand("Get Assignments", "OnGetAssignments");
                                     assignGroupNode.ContextMenu.Add(cmdGetAssignments);
                                 }
