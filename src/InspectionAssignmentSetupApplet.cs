@@ -1165,7 +1165,6 @@ public class InspectionAssignmentSetupApplet : Welririx.UI.Web.VisualApplet
                 if (result.IsSuccess && !result.IsNoDataFound)
                 {
                     //Use today's date to determine whether assignment group has expired
-                    DateTime end = new DateTime(1, 1, 1);
                     DateTime today = DateTime.Now;
                     DateTime effectiveDate;
                     DateTime expireDate;
@@ -1187,9 +1186,9 @@ public class InspectionAssignmentSetupApplet : Welririx.UI.Web.VisualApplet
                         // A group is shown when its effective date is unset or on or before now,
                         // and its expiry is unset or after now. A group expiring exactly now is
                         // hidden.
-                        if (effectiveDate.CompareTo(end) == 0 || effectiveDate.CompareTo(today) <= 0)
+                        if (effectiveDate.CompareTo(DateTime.MinValue) == 0 || effectiveDate.CompareTo(today) <= 0)
                         {
-                            if (expireDate.CompareTo(end) == 0 || expireDate.CompareTo(today) > 0)
+                            if (expireDate.CompareTo(DateTime.MinValue) == 0 || expireDate.CompareTo(today) > 0)
                             {
                                 sAssignGroup = assignGroup.AssignmentGroup;
                                 ind1 = sInspectionTypeNodeId.IndexOf("_");

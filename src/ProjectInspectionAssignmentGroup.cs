@@ -31,7 +31,7 @@ public class ProjectInspectionAssignmentGroup : IProjectInspectionAssignmentGrou
     public int AssignmentGroupKey { get; set; }
 
     /// <summary>
-    /// DateTime(1, 1, 1) when unset, as is ExpireDate.
+    /// DateTime.MinValue when unset, as is ExpireDate.
     /// </summary>
     public DateTime EffectiveDate { get; set; }
 
@@ -60,8 +60,8 @@ public class ProjectInspectionAssignmentGroup : IProjectInspectionAssignmentGrou
     {
         AssignmentGroupKey = Converter.CastToInt(row["AssignmentGroupKey"]);
         AssignmentGroup = row["AssignmentGroup"].ToString();
-        EffectiveDate = row.IsNull("EffectiveDate") ? new DateTime(1, 1, 1) : DateTime.Parse(row["EffectiveDate"].ToString());
-        ExpireDate = row.IsNull("ExpireDate") ? new DateTime(1, 1, 1) : DateTime.Parse(row["ExpireDate"].ToString());
+        EffectiveDate = row.IsNull("EffectiveDate") ? DateTime.MinValue : DateTime.Parse(row["EffectiveDate"].ToString());
+        ExpireDate = row.IsNull("ExpireDate") ? DateTime.MinValue : DateTime.Parse(row["ExpireDate"].ToString());
     }
 }
 
